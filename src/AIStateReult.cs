@@ -1,5 +1,5 @@
 using UnityEngine;
-using StateDictionary;
+using static StateDictionary;
 
 /// <summary>
 /// End-of-game state: players walk to the centre circle, face sideways and play a win or lose pose.

@@ -1,5 +1,5 @@
 using UnityEngine;
-using StateDictionary;
+using static StateDictionary;
 
 /// <summary>
 /// Off-ball offense state: each frame it picks a spot to move to from the distance to the ball and

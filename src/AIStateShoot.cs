@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using StateDictionary;
+using static StateDictionary;
 
 /// <summary>
 /// Shot state: it handles the AI decision to shoot, special shots and dunks, the ball's launch

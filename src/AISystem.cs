@@ -50,7 +50,7 @@ public class AISystem : MonoBehaviour {
 	{
 	}
 
-	public void ChangeAIState_ToWanted(StateDictionary.AIState stateEnum, bool isUserInputChange)
+	public void ChangeAIState_ToWanted(StateDictionary.AIState stateEnum, bool isUserInputChange = false)
 	{
 		// Unknown states or a missing current state are ignored silently.
 		if (currentState == null || !aistateDic.ContainsKey(stateEnum))

@@ -230,6 +230,7 @@ public class InPlayManager : MonoBehaviour
 		ball.Set_GameFinish();
 		
 		UI_GameEvent.Instance.enableEvent = false;
+		Input_Manager.Instance.GameEnd();
 		root_InGameUI.HideUI_WhenResult();
 		
 		// The first argument is true when the user lost. A draw always passes false here, because

@@ -1,0 +1,54 @@
+// Stand-in for the Google Mobile Ads plug-in: an ad service that can't be had here; prints instead of showing ads.
+namespace GoogleMobileAds.Api
+{
+    public class AdRequest
+    {
+        AdRequest() { }
+
+        public class Builder
+        {
+            public AdRequest Build()
+            {
+                return new AdRequest();
+            }
+        }
+    }
+
+    /// <summary>A full-screen ad: LoadAd marks it loaded; Show prints a line and uses the load up.</summary>
+    public class InterstitialAd
+    {
+        readonly string mAdUnitId;
+        bool mLoaded;
+
+        public InterstitialAd(string adUnitId)
+        {
+            mAdUnitId = adUnitId;
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            mLoaded = true;
+        }
+
+        public bool IsLoaded()
+        {
+            return mLoaded;
+        }
+
+        public void Show()
+        {
+            if (!mLoaded)
+            {
+                UnityEngine.Debug.Log("[ad] interstitial not loaded");
+                return;
+            }
+            UnityEngine.Debug.Log("[ad] interstitial shown");
+            mLoaded = false;
+        }
+
+        public void Destroy()
+        {
+            mLoaded = false;
+        }
+    }
+}
