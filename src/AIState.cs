@@ -88,4 +88,28 @@ public abstract class AIState : MonoBehaviour {
 		}
 		return false;
 	}
+
+	/// <summary>
+	/// Asks only the child of that state, for the states that may not leave through all of them.
+	/// </summary>
+	protected bool CheckChild (StateDictionary.AIState childState)
+	{
+		if (children == null)
+			return false;
+
+		for (int i = 0; i < children.Length; i++)
+		{
+			AIState child = children[i];
+			if (child == null || child.stateEnum != childState)
+				continue;
+
+			child.player = player;
+			if (child.CheckCondition())
+			{
+				ChangeTo(child);
+				return true;
+			}
+		}
+		return false;
+	}
 }

@@ -32,26 +32,42 @@ public class AIStateChaseTheBall : AIState {
 
 	public override bool CheckCondition ()
 	{
-		BasketBall ball = player.ball;
-
 		// a pass to this player is caught even under user control
-		if (player.amIreceiver && ball.state == StateDictionary.BallState.PASS)
+		if (player.amIreceiver && player.ball.state == StateDictionary.BallState.PASS)
 			return true;
 
+		if (!IsBallForTeam())
+			return false;
+
+		// The user is not sent after the ball: he walks to it and takes it once within reach.
 		if (player.curUserInput)
-			return false;
+			return IsWithinReach();
 
-		if (player.team.closestToTheBall != player)
-			return false;
+		return player.team.closestToTheBall == player;
+	}
 
-		if (ball.state == StateDictionary.BallState.FREE)
+	bool IsBallForTeam ()
+	{
+		StateDictionary.BallState state = player.ball.state;
+
+		if (state == StateDictionary.BallState.FREE)
 			return true;
-		if (ball.state == StateDictionary.BallState.THROW_IN_NORTH && player.teamID == StateDictionary.TeamID.NORTH_TEAM)
+		if (state == StateDictionary.BallState.THROW_IN_NORTH && player.teamID == StateDictionary.TeamID.NORTH_TEAM)
 			return true;
-		if (ball.state == StateDictionary.BallState.THROW_IN_SOUTH && player.teamID == StateDictionary.TeamID.SOUTH_TEAM)
+		if (state == StateDictionary.BallState.THROW_IN_SOUTH && player.teamID == StateDictionary.TeamID.SOUTH_TEAM)
 			return true;
 
 		return false;
+	}
+
+	bool IsWithinReach ()
+	{
+		BasketBall ball = player.ball;
+		Vector3 toBall = ball.transform.position - player.transform.position;
+		toBall.y = 0;
+
+		return toBall.magnitude <= player.reach && ball.transform.position.y <= takeMaxHeight
+			&& (ball.actionPlayer == null || ball.actionPlayer == player);
 	}
 
 	void Update ()
@@ -72,20 +88,17 @@ public class AIStateChaseTheBall : AIState {
 		}
 
 		// While chasing only a jump may take over; the other children are the ways out.
-		if (CheckJump())
+		if (CheckChild(StateDictionary.AIState.AISTATE_TRYAIRGRAB))
 			return;
 
-		BasketBall ball = player.ball;
-		Vector3 ballPos = ball.transform.position;
-		Vector3 toBall = ballPos - player.transform.position;
-		toBall.y = 0;
-
-		if (toBall.magnitude <= player.reach && ballPos.y <= takeMaxHeight
-			&& (ball.actionPlayer == null || ball.actionPlayer == player))
+		if (IsWithinReach())
 		{
 			TakeBall();
 			return;
 		}
+
+		BasketBall ball = player.ball;
+		Vector3 ballPos = ball.transform.position;
 
 		// A low or slow ball is gone for where it is; a flying one for where it comes down.
 		Vector3 target = ball.landingPosition;
@@ -97,26 +110,6 @@ public class AIStateChaseTheBall : AIState {
 
 		player.movingControl.MoveTo(target);
 		player.movingControl.LookAt(ball.transform);
-	}
-
-	bool CheckJump ()
-	{
-		if (children == null)
-			return false;
-
-		for (int i = 0; i < children.Length; i++)
-		{
-			if (children[i] != null && children[i].stateEnum == StateDictionary.AIState.AISTATE_TRYAIRGRAB)
-			{
-				children[i].player = player;
-				if (children[i].CheckCondition())
-				{
-					ChangeTo(children[i]);
-					return true;
-				}
-			}
-		}
-		return false;
 	}
 
 	void Leave ()

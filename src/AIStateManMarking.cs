@@ -56,9 +56,17 @@ public class AIStateManMarking : AIState {
 			return;
 		}
 
-		// The user steals and jumps with the pad, so only the computer asks its children.
-		if (!player.curUserInput && CheckChildren())
+		// The user steals and jumps with the pad: of the children he is only given the ball he
+		// walks up to.
+		if (player.curUserInput)
+		{
+			if (CheckChild(StateDictionary.AIState.AISTATE_CHASETHEBALL))
+				return;
+		}
+		else if (CheckChildren())
+		{
 			return;
+		}
 
 		if (player.team.actionState == StateDictionary.TeamActionState.OFFENSE)
 		{
