@@ -70,13 +70,22 @@ public abstract class AIState : MonoBehaviour {
 
 	public bool CheckChildren ()
 	{
+		return CheckChild(StateDictionary.AIState.AISTATE_NONE);
+	}
+
+	/// <summary>
+	/// Asks only the child of that state (AISTATE_NONE: every child), for the states that may not
+	/// leave through all of them.
+	/// </summary>
+	protected bool CheckChild (StateDictionary.AIState childState)
+	{
 		if (children == null)
 			return false;
 
 		for (int i = 0; i < children.Length; i++)
 		{
 			AIState child = children[i];
-			if (child == null)
+			if (child == null || (childState != StateDictionary.AIState.AISTATE_NONE && child.stateEnum != childState))
 				continue;
 
 			child.player = player;
@@ -90,26 +99,17 @@ public abstract class AIState : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Asks only the child of that state, for the states that may not leave through all of them.
+	/// The way out of a state with nothing left to do: its children first, else defence or offence
+	/// by the team's state.
 	/// </summary>
-	protected bool CheckChild (StateDictionary.AIState childState)
+	protected void Leave_ByTeamState ()
 	{
-		if (children == null)
-			return false;
+		if (CheckChildren())
+			return;
 
-		for (int i = 0; i < children.Length; i++)
-		{
-			AIState child = children[i];
-			if (child == null || child.stateEnum != childState)
-				continue;
-
-			child.player = player;
-			if (child.CheckCondition())
-			{
-				ChangeTo(child);
-				return true;
-			}
-		}
-		return false;
+		if (player.team.actionState == StateDictionary.TeamActionState.DEFENSE)
+			aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_MANMARKING);
+		else
+			aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_ROAMING);
 	}
 }

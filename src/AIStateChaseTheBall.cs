@@ -83,7 +83,7 @@ public class AIStateChaseTheBall : AIState {
 
 		if (!CheckCondition())
 		{
-			Leave();
+			Leave_ByTeamState();
 			return;
 		}
 
@@ -110,17 +110,6 @@ public class AIStateChaseTheBall : AIState {
 
 		player.movingControl.MoveTo(target);
 		player.movingControl.LookAt(ball.transform);
-	}
-
-	void Leave ()
-	{
-		if (CheckChildren())
-			return;
-
-		if (player.team.actionState == StateDictionary.TeamActionState.DEFENSE)
-			aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_MANMARKING);
-		else
-			aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_ROAMING);
 	}
 
 	void TakeBall ()

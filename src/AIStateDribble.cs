@@ -63,13 +63,7 @@ public class AIStateDribble : AIState {
 
 		if (!player.havingBall)
 		{
-			if (CheckChildren())
-				return;
-
-			if (player.team.actionState == StateDictionary.TeamActionState.DEFENSE)
-				aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_MANMARKING);
-			else
-				aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_ROAMING);
+			Leave_ByTeamState();
 			return;
 		}
 
