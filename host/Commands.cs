@@ -7,7 +7,7 @@ using UnityEngine;
 
 /// <summary>
 /// The typed commands: a player's taps and keys, and a look at the screen.
-///   wait SECONDS | click Type.Method | key NAME down|up | touch X Y | scene NAME | status
+///   wait SECONDS | click Type.Method | key NAME down|up | touch X Y | scene NAME | set Type.field VALUE | status
 /// </summary>
 public static class Commands
 {
@@ -31,6 +31,7 @@ public static class Commands
                 case "key": Key(args); break;
                 case "touch": Touch(args); break;
                 case "scene": Engine.LoadScene(rest); break;
+                case "set": Set(args); break;
                 case "status": Console.Write(Status()); break;
                 default: Console.WriteLine("[host] unknown command: " + cmd); break;
             }
@@ -88,6 +89,22 @@ public static class Commands
         method.Invoke(c, null);
     }
 
+    /// <summary>A debug flag or setting, as the editor's inspector sets it: the field on every live component of the type.</summary>
+    static void Set(string[] args)
+    {
+        int dot = args.Length == 2 ? args[0].LastIndexOf('.') : -1;
+        if (dot <= 0) { Console.WriteLine("[host] usage: set Type.field VALUE"); return; }
+        Type type = FindType(args[0].Substring(0, dot));
+        FieldInfo field = type == null ? null : type.GetField(args[0].Substring(dot + 1));
+        if (field == null) { Console.WriteLine("[host] no field " + args[0]); return; }
+        object value = Convert.ChangeType(args[1], field.FieldType, Inv);
+        foreach (GameObject go in Engine.SceneObjects)
+        {
+            Component c = go.GetComponent(type);
+            if (c != null) field.SetValue(c, value);
+        }
+    }
+
     static void Key(string[] args)
     {
         if (args.Length != 2 || (args[1] != "down" && args[1] != "up")) { Console.WriteLine("[host] usage: key NAME down|up"); return; }
@@ -106,6 +123,10 @@ public static class Commands
 
     // ---------------------------------------------------------------- status
 
+    // The debug views' markers: the grid's are counted by their PotentialFloator; the landing point is a "Cube",
+    // the pass receiver mark a "Quad".
+    static readonly string[] debugMarkers = { "Open Direction Cube", "Least Weight Point", "Debug Destination Ball", "Cube", "Quad" };
+
     public static string Status()
     {
         StringBuilder sb = new StringBuilder();
@@ -115,6 +136,7 @@ public static class Commands
         List<string> roots = new List<string>();
         List<string> labels = new List<string>();
         List<string> sprites = new List<string>();
+        SortedDictionary<string, int> debug = new SortedDictionary<string, int>();
         foreach (GameObject go in Engine.SceneObjects)
         {
             if (go == null || !go.activeInHierarchy) continue;
@@ -122,6 +144,9 @@ public static class Commands
             bool underUI = go.transform.root.GetComponent<UICamera>() != null;
             if (n.StartsWith("UI_") || (underUI && (n.StartsWith("root_") || n.StartsWith("alaram_") || n.Contains("PopUp"))))
                 roots.Add(n);
+
+            string marker = go.GetComponent<PotentialFloator>() != null ? "zone weight" : Array.IndexOf(debugMarkers, n) >= 0 ? n : null;
+            if (marker != null) debug[marker] = (debug.TryGetValue(marker, out int k) ? k : 0) + 1;
 
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled) labels.Add(n + " = \"" + label.text + "\"");
@@ -135,6 +160,7 @@ public static class Commands
         sb.AppendLine("  screen: " + (roots.Count > 0 ? string.Join(", ", roots) : "-"));
         foreach (string l in labels) sb.AppendLine("  label " + l);
         if (sprites.Count > 0) sb.AppendLine("  sprites: " + string.Join(", ", sprites));
+        foreach (KeyValuePair<string, int> d in debug) sb.AppendLine("  debug " + d.Key + " x" + d.Value);
 
         InPlayManager inPlay = InPlayManager.Instnace;
         if (inPlay != null && inPlay.ball != null)
