@@ -150,6 +150,8 @@ public static class Commands
 
             UILabel label = go.GetComponent<UILabel>();
             if (label != null && label.enabled) labels.Add(n + " = \"" + label.text + "\"");
+            GUIText guiText = go.GetComponent<GUIText>();
+            if (guiText != null && guiText.enabled) labels.Add(n + " = \"" + guiText.text + "\"");
 
             UIButton button = go.GetComponent<UIButton>();
             UISprite sprite = go.GetComponent<UISprite>();
@@ -167,6 +169,7 @@ public static class Commands
         {
             BasketBall ball = inPlay.ball;
             sb.AppendLine(string.Format("  play {0}, user team {1}", inPlay.playState, inPlay.userTeamID));
+            sb.AppendLine("  camera at " + V(inPlay.gameViewCamera.transform.position) + (inPlay.gameViewCamera.isFollow ? ", following the ball" : ""));
             sb.AppendLine(string.Format("  ball {0} at {1}, owner {2}", ball.state, V(ball.transform.position),
                 inPlay.ballOwner != null ? inPlay.ballOwner.name : "none"));
             foreach (PlayerInfo p in inPlay.player)
