@@ -45,10 +45,5 @@ namespace GoogleMobileAds.Api
             UnityEngine.Debug.Log("[ad] interstitial shown");
             mLoaded = false;
         }
-
-        public void Destroy()
-        {
-            mLoaded = false;
-        }
     }
 }

@@ -10,8 +10,6 @@ public abstract class UITweener : MonoBehaviour
 
     protected float mFactor;
 
-    public float tweenFactor { get { return mFactor; } }
-
     /// <summary>Writes the value for factor f (0 = from, 1 = to).</summary>
     protected abstract void Apply(float f);
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity's code): a camera's projection between world, viewport and screen points.
+// Stand-in for the Unity engine (not Unity's code): a camera's projection between world and viewport points.
 namespace UnityEngine
 {
     /// <summary>
@@ -11,33 +11,12 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
 
-        float fixedAspect;
-
-        /// <summary>Width over height: the screen's, unless set.</summary>
-        public float aspect
-        {
-            get { return fixedAspect > 0f ? fixedAspect : (float)pixelWidth / pixelHeight; }
-            set { fixedAspect = value; }
-        }
-
-        public void ResetAspect() { fixedAspect = 0f; }
+        /// <summary>Width over height: the screen's.</summary>
+        public float aspect { get { return (float)pixelWidth / pixelHeight; } }
 
         public int pixelWidth { get { return Screen.width > 0 ? Screen.width : 16; } }
         public int pixelHeight { get { return Screen.height > 0 ? Screen.height : 9; } }
-
-        /// <summary>The first enabled camera tagged MainCamera, or null.</summary>
-        public static Camera main
-        {
-            get
-            {
-                foreach (Camera c in Object.FindObjectsOfType<Camera>())
-                    if (c != null && c.enabled && c.CompareTag("MainCamera")) return c;
-                return null;
-            }
-        }
 
         // Half the view's height at distance z in front of the camera.
         float HalfHeight(float z)
@@ -59,27 +38,6 @@ namespace UnityEngine
             float h = HalfHeight(z);
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * h * aspect, (position.y - 0.5f) * 2f * h, z);
             return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
-        }
-
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(ScreenToViewportPoint(position));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
         }
     }
 }

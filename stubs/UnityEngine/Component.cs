@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (not Unity's code): Component, a part attached to a GameObject.
-using System;
-
 namespace UnityEngine;
 
 public class Component : Object
@@ -17,15 +15,10 @@ public class Component : Object
     public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
     public Camera camera { get { return GetComponent<Camera>(); } }
 
-    public string tag { get { return go.tag; } set { go.tag = value; } }
     public bool CompareTag(string tag) { return go.CompareTag(tag); }
 
     public T GetComponent<T>() { return go.GetComponent<T>(); }
-    public Component GetComponent(Type type) { return go.GetComponent(type); }
     public T[] GetComponents<T>() { return go.GetComponents<T>(); }
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
     public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-
-    public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 }

@@ -34,7 +34,6 @@ public static class Engine
     static readonly List<Component> snapshot = new List<Component>();
     static readonly List<Component> pendingStart = new List<Component>();
     static readonly List<Object> pendingDestroy = new List<Object>();
-    static readonly List<KeyValuePair<Object, double>> delayedDestroy = new List<KeyValuePair<Object, double>>();
     static readonly List<Coroutine> coroutines = new List<Coroutine>();
     static readonly List<InvokeCall> invokes = new List<InvokeCall>();
 
@@ -43,7 +42,6 @@ public static class Engine
     sealed class InvokeCall
     {
         public MonoBehaviour owner;
-        public string name;
         public MethodInfo method;
         public double due;
         public bool done;
@@ -290,7 +288,7 @@ public static class Engine
         all.Sort(CompareOrder);
         foreach (var c in all) Refresh(c);
         foreach (var c in all)
-            if (c is MonoBehaviour mb && (!c.go.activeInHierarchy || c.go.IsPrefab)) StopCoroutines(mb, null, null);
+            if (c is MonoBehaviour mb && (!c.go.activeInHierarchy || c.go.IsPrefab)) StopCoroutines(mb, null);
     }
 
     static void CollectComponents(GameObject g, List<Component> list)
@@ -376,21 +374,14 @@ public static class Engine
 
     // ---- destroy ----
 
-    internal static void QueueDestroy(Object obj, float t)
+    internal static void QueueDestroy(Object obj)
     {
         if (!obj) return;
-        if (t > 0f) delayedDestroy.Add(new KeyValuePair<Object, double>(obj, Time.timeD + t));
-        else pendingDestroy.Add(obj);
+        pendingDestroy.Add(obj);
     }
 
     static void ProcessDestroys()
     {
-        for (int i = 0; i < delayedDestroy.Count; i++)
-        {
-            if (Time.timeD + 1e-6 < delayedDestroy[i].Value) continue;
-            pendingDestroy.Add(delayedDestroy[i].Key);
-            delayedDestroy.RemoveAt(i--);
-        }
         if (pendingDestroy.Count == 0) return;
         while (pendingDestroy.Count > 0)
         {
@@ -419,7 +410,7 @@ public static class Engine
         var comps = new List<Component>();
         foreach (var g in gos) comps.AddRange(g.components);
         foreach (var c in comps) Refresh(c);
-        foreach (var c in comps) if (c is MonoBehaviour mb) { StopCoroutines(mb, null, null); CancelInvoke(mb, null); }
+        foreach (var c in comps) if (c is MonoBehaviour mb) { StopCoroutines(mb, null); CancelInvoke(mb); }
         foreach (var c in comps) if (c.awoken && !c.destroyed) Call(c, c.info.OnDestroy);
         foreach (var c in comps) c.destroyed = true;
         foreach (var g in gos) g.destroyed = true;
@@ -439,8 +430,8 @@ public static class Engine
         Refresh(c);
         if (c is MonoBehaviour mb)
         {
-            StopCoroutines(mb, null, null);
-            CancelInvoke(mb, null);
+            StopCoroutines(mb, null);
+            CancelInvoke(mb);
         }
         if (c.awoken) Call(c, c.info.OnDestroy);
         c.destroyed = true;
@@ -460,7 +451,6 @@ public static class Engine
         ticking.Clear();
         pendingStart.Clear();
         pendingDestroy.Clear();
-        delayedDestroy.Clear();
         coroutines.Clear();
         invokes.Clear();
     }
@@ -509,7 +499,7 @@ public static class Engine
         if (co.done) return; // stopped during its own step
         if (!more)
         {
-            co.done = co.completed = true;
+            co.done = true;
             Coroutine p = co.parent;
             if (p != null && !p.done && p.wait == WaitChild) Advance(p);
             return;
@@ -552,12 +542,11 @@ public static class Engine
         }
     }
 
-    /// <summary>Stops owner's coroutines: all, those of a method name, or the one running routine.</summary>
-    internal static void StopCoroutines(MonoBehaviour owner, string method, IEnumerator routine)
+    /// <summary>Stops owner's coroutines: all, or those of a method name.</summary>
+    internal static void StopCoroutines(MonoBehaviour owner, string method)
     {
         foreach (var co in coroutines)
-            if (ReferenceEquals(co.owner, owner) && (method == null || co.method == method)
-                && (routine == null || ReferenceEquals(co.routine, routine)))
+            if (ReferenceEquals(co.owner, owner) && (method == null || co.method == method))
                 co.done = true;
     }
 
@@ -571,20 +560,13 @@ public static class Engine
             Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
             return;
         }
-        invokes.Add(new InvokeCall { owner = owner, name = name, method = m, due = Time.timeD + time });
+        invokes.Add(new InvokeCall { owner = owner, method = m, due = Time.timeD + time });
     }
 
-    internal static void CancelInvoke(MonoBehaviour owner, string name)
+    internal static void CancelInvoke(MonoBehaviour owner)
     {
         foreach (var call in invokes)
-            if (ReferenceEquals(call.owner, owner) && (name == null || call.name == name)) call.done = true;
-    }
-
-    internal static bool IsInvoking(MonoBehaviour owner, string name)
-    {
-        foreach (var call in invokes)
-            if (!call.done && ReferenceEquals(call.owner, owner) && (name == null || call.name == name)) return true;
-        return false;
+            if (ReferenceEquals(call.owner, owner)) call.done = true;
     }
 
     static void RunInvokes()

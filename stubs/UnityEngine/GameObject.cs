@@ -14,8 +14,6 @@ public sealed class GameObject : Object
     internal bool dying;    // being destroyed
     internal string tagValue = "Untagged";
 
-    public GameObject() : this("New Game Object") { }
-
     public GameObject(string name)
     {
         objName = name ?? "";
@@ -24,17 +22,10 @@ public sealed class GameObject : Object
         Engine.Attach(this, tr);
     }
 
-    public GameObject(string name, params Type[] components) : this(name)
-    {
-        foreach (var t in components) AddComponent(t);
-    }
-
     public GameObject gameObject { get { return this; } }
     public Transform transform { get { return tr; } }
     public Collider collider { get { return GetComponent<Collider>(); } }
     public Renderer renderer { get { return GetComponent<Renderer>(); } }
-    public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-    public Camera camera { get { return GetComponent<Camera>(); } }
 
     public string tag { get { return tagValue; } set { tagValue = value; } }
     public bool CompareTag(string tag) { return tagValue == tag; }
@@ -66,7 +57,7 @@ public sealed class GameObject : Object
 
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-    /// <summary>Adds a component (after the ones its [RequireComponent] asks for); it wakes at once on an active object.</summary>
+    /// <summary>Adds a component (after the one each [RequireComponent] asks for); it wakes at once on an active object.</summary>
     public Component AddComponent(Type type)
     {
         if (type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
@@ -76,8 +67,10 @@ public sealed class GameObject : Object
         }
         if (type == typeof(Transform)) return tr;
         foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-            foreach (Type need in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+        {
+            Type need = rc.m_Type0;
+            if (need != null && !need.IsAbstract && GetComponent(need) == null) AddComponent(need);
+        }
         var c = (Component)Activator.CreateInstance(type, true);
         Engine.Attach(this, c);
         return c;
@@ -107,14 +100,6 @@ public sealed class GameObject : Object
     {
         var list = new List<T>();
         Collect(this, includeInactive, list);
-        return list.ToArray();
-    }
-
-    public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-    {
-        var list = new List<Component>();
-        Collect(this, includeInactive, list);
-        list.RemoveAll(c => !type.IsInstanceOfType(c));
         return list.ToArray();
     }
 
@@ -152,17 +137,11 @@ public sealed class GameObject : Object
         }
     }
 
-    /// <summary>A cube, quad or plane gets a BoxCollider, a sphere a SphereCollider, a capsule or cylinder a CapsuleCollider; each a MeshRenderer.</summary>
+    /// <summary>A cube or quad with a BoxCollider and a MeshRenderer.</summary>
     public static GameObject CreatePrimitive(PrimitiveType type)
     {
         var go = new GameObject(type.ToString());
-        switch (type)
-        {
-            case PrimitiveType.Sphere: go.AddComponent<SphereCollider>(); break;
-            case PrimitiveType.Capsule:
-            case PrimitiveType.Cylinder: go.AddComponent<CapsuleCollider>(); break;
-            default: go.AddComponent<BoxCollider>(); break;
-        }
+        go.AddComponent<BoxCollider>();
         go.AddComponent<MeshRenderer>().material = new Material();
         return go;
     }

@@ -19,8 +19,6 @@ public class Behaviour : Component
             Engine.Refresh(this);
         }
     }
-
-    public bool isActiveAndEnabled { get { return enabledFlag && go is not null && go.activeInHierarchy; } }
 }
 
 public class MonoBehaviour : Behaviour
@@ -44,18 +42,12 @@ public class MonoBehaviour : Behaviour
         return Engine.StartCoroutine(this, routine, methodName);
     }
 
-    public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName, null); }
-    public void StopCoroutine(IEnumerator routine) { if (routine != null) Engine.StopCoroutines(this, null, routine); }
-    public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-    public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
+    public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
+    public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
 
     /// <summary>Calls the method after time seconds of scaled time.</summary>
     public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-    public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-    public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-    public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
-
-    public static void print(object message) { Debug.Log(message); }
+    public void CancelInvoke() { Engine.CancelInvoke(this); }
 }
 
 public class YieldInstruction { }
@@ -66,7 +58,7 @@ public sealed class Coroutine : YieldInstruction
     internal MonoBehaviour owner;
     internal IEnumerator routine;
     internal string method;
-    internal bool done, completed;
+    internal bool done;
     internal Coroutine parent;   // the coroutine waiting for this one
     internal int wait, serial;
     internal double resumeAt;

@@ -19,8 +19,6 @@ public class Object
         set { if (this is Component c && c.go is not null) c.go.objName = value; else objName = value; }
     }
 
-    public int GetInstanceID() { return id; }
-
     public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
     // A destroyed object equals null, as in Unity.
@@ -44,12 +42,7 @@ public class Object
     public override int GetHashCode() { return id; }
 
     /// <summary>Destroys the object (a GameObject with its children, or one component) at the end of the frame.</summary>
-    public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
-
-    /// <summary>Destroys the object after t seconds of scaled time, at the end of that frame.</summary>
-    public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
-
-    public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+    public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
     public static T[] FindObjectsOfType<T>() where T : Object
     {
@@ -59,28 +52,7 @@ public class Object
         return result;
     }
 
-    public static T FindObjectOfType<T>() where T : Object
-    {
-        var list = Engine.FindAll(typeof(T));
-        return list.Count > 0 ? (T)list[0] : null;
-    }
-
-    public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type).ToArray(); }
-
-    public static Object FindObjectOfType(Type type)
-    {
-        var list = Engine.FindAll(type);
-        return list.Count > 0 ? list[0] : null;
-    }
-
-    public static Object Instantiate(Object original) { return Clone(original, false, default, default); }
-
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-    {
-        return Clone(original, true, position, rotation);
-    }
-
-    public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original, false, default, default); }
+    public static T Instantiate<T>(T original) where T : Object { return (T)Clone(original); }
 
     // ---- cloning ----
 
@@ -89,7 +61,7 @@ public class Object
     /// and returns the copy, or the copy's matching component. The copy wakes at once unless a scene
     /// is being built.
     /// </summary>
-    static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
+    static Object Clone(Object original)
     {
         if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
         GameObject src = original as GameObject ?? (original as Component)?.go;
@@ -112,8 +84,8 @@ public class Object
         finally { Engine.holdDepth--; }
 
         root.objName = src.objName + "(Clone)";
-        root.tr.localPos = place ? position : src.tr.position;
-        root.tr.localRot = place ? rotation : src.tr.rotation;
+        root.tr.localPos = src.tr.position;
+        root.tr.localRot = src.tr.rotation;
         if (src.IsPrefab) root.activeSelfFlag = true;
         if (!Engine.Held) Engine.RefreshTree(root);
         return original is GameObject ? root : map[original];

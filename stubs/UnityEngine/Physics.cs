@@ -10,10 +10,6 @@ namespace UnityEngine
         public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
-        public float mass = 1f;
-        /// <summary>Linear damping per second (0 = none).</summary>
-        public float drag;
-        public float angularDrag = 0.05f;
     }
 
     /// <summary>
@@ -55,9 +51,8 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center;
 
-        internal Vector3 WorldCenter { get { return transform.TransformPoint(center); } }
+        internal Vector3 WorldCenter { get { return transform.TransformPoint(Vector3.zero); } }
 
         internal float WorldRadius
         {
@@ -76,7 +71,6 @@ namespace UnityEngine
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
-        public Vector3 center;
 
         internal Vector3 HalfExtents
         {
@@ -90,7 +84,7 @@ namespace UnityEngine
         /// <summary>The box's world-space bounds (exact when it is not rotated).</summary>
         internal void WorldBounds(out Vector3 min, out Vector3 max)
         {
-            Vector3 c = transform.TransformPoint(center), h = HalfExtents;
+            Vector3 c = transform.TransformPoint(Vector3.zero), h = HalfExtents;
             Quaternion r = transform.rotation;
             Vector3 ax = r * new Vector3(h.x, 0f, 0f), ay = r * new Vector3(0f, h.y, 0f), az = r * new Vector3(0f, 0f, h.z);
             Vector3 e = new Vector3(
@@ -104,7 +98,7 @@ namespace UnityEngine
         internal override float SignedDistance(Vector3 p, out Vector3 normal)
         {
             Quaternion rot = transform.rotation;
-            Vector3 local = Quaternion.Inverse(rot) * (p - transform.TransformPoint(center));
+            Vector3 local = Quaternion.Inverse(rot) * (p - transform.TransformPoint(Vector3.zero));
             Vector3 h = HalfExtents;
             Vector3 q = new Vector3(Mathf.Abs(local.x) - h.x, Mathf.Abs(local.y) - h.y, Mathf.Abs(local.z) - h.z);
             if (q.x > 0f || q.y > 0f || q.z > 0f)
@@ -168,24 +162,10 @@ namespace UnityEngine
         }
     }
 
-    public struct ContactPoint
-    {
-        public Vector3 point;
-        public Vector3 normal;
-        public Collider thisCollider;
-        public Collider otherCollider;
-    }
-
     /// <summary>What OnCollisionEnter receives: the other side of the contact.</summary>
     public class Collision
     {
         public Collider collider;
-        public Rigidbody rigidbody;
-        public Vector3 relativeVelocity;
-        public ContactPoint[] contacts = new ContactPoint[0];
-
-        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
     }
 
     /// <summary>
@@ -220,7 +200,6 @@ namespace UnityEngine
             {
                 if (rb == null || rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                if (rb.drag > 0f) rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
                 rb.transform.position += rb.velocity * dt;
                 if (rb.angularVelocity.sqrMagnitude > 1e-12f)
                 {
@@ -330,18 +309,8 @@ namespace UnityEngine
                 body.velocity = before - (vn > -RestSpeed ? 1f : 2f) * vn * n;
 
             if (was) return;
-            Vector3 point = s.WorldCenter - n * s.WorldRadius;
-            Vector3 relative = before - otherVelocity;
-            var toSphere = new Collision
-            {
-                collider = o, rigidbody = otherBody, relativeVelocity = relative,
-                contacts = new[] { new ContactPoint { point = point, normal = n, thisCollider = s, otherCollider = o } }
-            };
-            var toOther = new Collision
-            {
-                collider = s, rigidbody = body, relativeVelocity = -relative,
-                contacts = new[] { new ContactPoint { point = point, normal = -n, thisCollider = o, otherCollider = s } }
-            };
+            var toSphere = new Collision { collider = o };
+            var toOther = new Collision { collider = s };
             s.gameObject.SendMessage("OnCollisionEnter", toSphere);
             if (o != null && s != null) o.gameObject.SendMessage("OnCollisionEnter", toOther);
         }

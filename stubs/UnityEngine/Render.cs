@@ -1,34 +1,17 @@
 // Stand-in for the Unity engine (not Unity's code): renderers, materials, particles, cloth, GUI text and render textures that draw nothing.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
-    /// <summary>A material: a name and named colours ("_Color" is the main one, white at first).</summary>
+    /// <summary>A material: a name; colours set on it are not kept, as nothing draws.</summary>
     public class Material : Object
     {
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-
         public Material() { name = ""; }
 
         public Material(Material source)
         {
             name = source != null ? source.name : "";
-            if (source != null)
-                foreach (var pair in source.colors) colors[pair.Key] = pair.Value;
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-
-        public Color GetColor(string propertyName)
-        {
-            return colors.TryGetValue(propertyName, out Color c) ? c : Color.white;
-        }
+        public void SetColor(string propertyName, Color value) { }
     }
 
     public class Renderer : Component
@@ -62,53 +45,14 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    /// <summary>A particle effect's state only (children are not driven): nothing is emitted or drawn.</summary>
+    /// <summary>A particle effect: nothing is emitted or drawn.</summary>
     public class ParticleSystem : Component
     {
-        public bool playOnAwake = true;
-        public bool loop = true;
-        public float duration = 5f;
+        public void Play(bool withChildren = true) { }
 
-        bool playing, paused;
-        float elapsed;
-
-        public bool isPlaying { get { return playing && !paused; } }
-        public bool isPaused { get { return playing && paused; } }
-        public bool isStopped { get { return !playing; } }
-        public float time { get { return elapsed; } }
-
-        public void Play(bool withChildren = true)
-        {
-            if (!playing) elapsed = 0f;
-            playing = true;
-            paused = false;
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            playing = false;
-            paused = false;
-            elapsed = 0f;
-        }
-
-        public void Pause(bool withChildren = true)
-        {
-            if (playing) paused = true;
-        }
+        public void Stop(bool withChildren = true) { }
 
         public void Clear(bool withChildren = true) { }
-
-        void OnEnable()
-        {
-            if (playOnAwake && !playing) Play(false);
-        }
-
-        void Update()
-        {
-            if (!playing || paused) return;
-            elapsed += Time.deltaTime;
-            if (!loop && elapsed >= duration) Stop(false);
-        }
     }
 
     /// <summary>Cloth simulation is not run; only enabled matters.</summary>
@@ -119,24 +63,11 @@ namespace UnityEngine
         public string text = "";
     }
 
-    public class RenderTexture : Object
-    {
-        public int width, height, depth;
-
-        public RenderTexture() { }
-
-        public RenderTexture(int width, int height, int depth)
-        {
-            this.width = width;
-            this.height = height;
-            this.depth = depth;
-        }
-    }
+    public class RenderTexture : Object { }
 
     public static class Graphics
     {
         /// <summary>Copies src into dst on a real device; here nothing is drawn.</summary>
         public static void Blit(RenderTexture source, RenderTexture dest) { }
-        public static void Blit(RenderTexture source, RenderTexture dest, Material mat) { }
     }
 }

@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine (not Unity's code): Transform, position, rotation and scale in a parent hierarchy.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine;
 
 /// <summary>Keeps local position, rotation and scale; world values are worked out through the parents.</summary>
-public class Transform : Component, IEnumerable
+public class Transform : Component
 {
     internal Vector3 localPos;
     internal Quaternion localRot = Quaternion.identity;
@@ -18,11 +17,11 @@ public class Transform : Component, IEnumerable
     public Transform parent
     {
         get { return parentT; }
-        set { SetParent(value, true); }
+        set { SetParent(value); }
     }
 
-    /// <summary>Moves under p (null: the root), keeping the world position, rotation and scale unless told not to.</summary>
-    public void SetParent(Transform p, bool worldPositionStays = true)
+    /// <summary>Moves under p (null: the root), keeping the world position, rotation and scale.</summary>
+    void SetParent(Transform p)
     {
         if (p is not null && p.destroyed) p = null;
         if (ReferenceEquals(p, parentT)) return;
@@ -33,12 +32,9 @@ public class Transform : Component, IEnumerable
         parentT?.children.Remove(this);
         parentT = p;
         p?.children.Add(this);
-        if (worldPositionStays)
-        {
-            position = wp;
-            rotation = wr;
-            localScl = p is null ? ws : Div(ws, p.lossyScale);
-        }
+        position = wp;
+        rotation = wr;
+        localScl = p is null ? ws : Div(ws, p.lossyScale);
         if (wasLive != (go.activeInHierarchy && !go.IsPrefab)) Engine.RefreshTree(go);
     }
 
@@ -59,12 +55,10 @@ public class Transform : Component, IEnumerable
         set { localRot = parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value; }
     }
 
-    public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-
     public Vector3 lossyScale { get { return parentT is null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
 
     public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-    public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+    public Vector3 right { get { return rotation * Vector3.right; } }
     public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
     public Vector3 TransformPoint(Vector3 p)
@@ -79,20 +73,12 @@ public class Transform : Component, IEnumerable
         return Div(Quaternion.Inverse(localRot) * (q - localPos), localScl);
     }
 
-    public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-    public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-
     /// <summary>Turns so forward points at the target, keeping the world up as up.</summary>
     public void LookAt(Vector3 worldPosition)
     {
         Vector3 d = worldPosition - position;
         if (d.magnitude > 1e-6f) rotation = Quaternion.LookRotation(d);
     }
-
-    public void LookAt(Transform target) { if (target is not null) LookAt(target.position); }
-
-    public int childCount { get { return children.Count; } }
-    public Transform GetChild(int index) { return children[index]; }
 
     public Transform root
     {
@@ -117,8 +103,6 @@ public class Transform : Component, IEnumerable
         }
         return t;
     }
-
-    public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
     static Vector3 Div(Vector3 a, Vector3 b)
     {
