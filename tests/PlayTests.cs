@@ -61,7 +61,7 @@ public class PlayTests
 	{
 		Vector3 w = UICamera.mainCamera.ViewportToWorldPoint(inPlay.gameViewCamera.camera.WorldToViewportPoint(p.headBone.position));
 		Vector3 l = TestGame.Named(label).transform.position;
-		return new Vector2(w.x - l.x, w.y - l.y).magnitude;
+		return Mathf.Sqrt((w.x - l.x) * (w.x - l.x) + (w.y - l.y) * (w.y - l.y));
 	}
 
 	// 7. the user
