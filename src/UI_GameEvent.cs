@@ -40,11 +40,11 @@ public class UI_GameEvent : MonoBehaviour
 		if(inPlay == null)
 			return null;
 
-		// The user's team first, then either team.
-		PlayerInfo player = null;
-		if(inPlay.userTeam != null)		{ player = inPlay.userTeam.Get_UserPlayer(); }
-		if(player == null && inPlay.north != null)	{ player = inPlay.north.Get_UserPlayer(); }
-		if(player == null && inPlay.south != null)	{ player = inPlay.south.Get_UserPlayer(); }
+		// The user's team is set when the match starts, before anyone gets the user's control.
+		if(inPlay.userTeam == null)
+			return null;
+
+		PlayerInfo player = inPlay.userTeam.Get_UserPlayer();
 
 		if(player == null || player.inputController == null || !player.inputController.enabled)
 			return null;
