@@ -169,7 +169,7 @@ public static class Commands
         {
             BasketBall ball = inPlay.ball;
             sb.AppendLine(string.Format("  play {0}, user team {1}", inPlay.playState, inPlay.userTeamID));
-            sb.AppendLine("  camera at " + V(inPlay.gameViewCamera.transform.position) + (inPlay.gameViewCamera.isFollow ? ", following the ball" : ""));
+            sb.AppendLine("  camera at " + V(inPlay.gameViewCamera.transform.position) + " facing " + V(inPlay.gameViewCamera.transform.forward) + (inPlay.gameViewCamera.isFollow ? ", following the ball" : ""));
             sb.AppendLine(string.Format("  ball {0} at {1}, owner {2}", ball.state, V(ball.transform.position),
                 inPlay.ballOwner != null ? inPlay.ballOwner.name : "none"));
             foreach (PlayerInfo p in inPlay.player)

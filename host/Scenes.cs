@@ -170,9 +170,9 @@ public static class Scenes
         DifficultTable difficult = managerObj.AddComponent<DifficultTable>();
         gameLogic.inPlay = inPlay;
         gameRule.inPlay = inPlay;
-        difficult.easy = Difficulty(0.85f, 0.8f, 0.8f, 0.8f, 0.8f, 1.2f, 1.2f, 0.8f);
+        difficult.easy = Difficulty(0.85f, 0.8f, 0.8f, 0.8f, 0.8f, 1.2f, 1.2f, 1.2f);
         difficult.normal = Difficulty(1f, 1f, 1f, 1f, 1f, 1f, 1f, 1f);
-        difficult.hard = Difficulty(1.15f, 1.2f, 1.2f, 1.2f, 1.2f, 0.8f, 0.8f, 1.2f);
+        difficult.hard = Difficulty(1.15f, 1.2f, 1.2f, 1.2f, 1.2f, 0.8f, 0.8f, 0.8f);
 
         // Ball
         GameObject ballObj = Obj("Ball", managerObj.transform, new Vector3(0, 0.2583311f, 0));
@@ -222,8 +222,8 @@ public static class Scenes
         zone.rightBottom = Obj("RightBottom", zoneObj.transform, new Vector3(7.5f, 0, -14)).transform;
 
         // Game camera
-        GameObject camObj = Obj("GameCamera", null, new Vector3(0, 8, -9));
-        camObj.transform.localEulerAngles = new Vector3(35, 0, 0);
+        GameObject camObj = Obj("GameCamera", null, new Vector3(0, 8, 9));
+        camObj.transform.localEulerAngles = new Vector3(35, 180, 0);
         Camera gameCam = camObj.AddComponent<Camera>();
         gameCam.fieldOfView = 45;
         CameraControl camControl = camObj.AddComponent<CameraControl>();

@@ -228,10 +228,10 @@ public class MatchTests
 	// ---------------------------------------------------------------- 12. Difficulty
 
 	[Theory]
-	[InlineData("A", 0, 24f, 2.55f, 56f)]
-	[InlineData("A", 2, 84f, 3.45f, 84f)]
-	[InlineData("B", 2, 84f, 3.45f, 84f)]
-	public void Difficulty_ScalesTheComputerTeamOnly(string side, int clicks, float steal, float speed, float shoot)
+	[InlineData("A", 0, 24f, 2.55f, 56f, 0.8f)]
+	[InlineData("A", 2, 84f, 3.45f, 84f, 1.2f)]
+	[InlineData("B", 2, 84f, 3.45f, 84f, 1.2f)]
+	public void Difficulty_ScalesTheComputerTeamOnly(string side, int clicks, float steal, float speed, float shoot, float userShootError)
 	{
 		InPlayManager m = Play(side, 0, clicks);
 		PlayerInfo com = (side == "A" ? m.north : m.south).guard;
@@ -277,6 +277,7 @@ public class MatchTests
 	}
 
 	/// <summary>The user's (south) player of that position shoots with D from (0, 0, z); seed picks the special shot's roll.</summary>
+		Assert.Equal(userShootError, com.shootUserProbability, 3);
 	static void Shoot(InPlayManager m, PlayerPosition position, float z, int seed)
 	{
 		PlayerInfo p = System.Array.Find(m.south.player, x => x.playerPosition == position);

@@ -223,6 +223,8 @@ public class ScreenTests
 		AssertAt(new Vector3(5.187614f, 0, -11.6721f), inPlay.north.center.transform.position);
 		AssertAt(new Vector3(-0.5460379f, 0, -10.53487f), inPlay.north.forward.transform.position);
 		Assert.Equal(0.5291395f, inPlay.gameViewCamera.transform.position.z, 4);
+		Vector3 guard = inPlay.gameViewCamera.camera.WorldToViewportPoint(inPlay.north.guard.transform.position);
+		Assert.True(guard.z > 0 && guard.x > 0 && guard.x < 1 && guard.y > 0 && guard.y < 1, "guard in view: " + guard);
 		Assert.Same(inPlay.north.guard.animationControl.ballAnimationBone, tutorial.ball.transform.parent);
 		Assert.Equal("OFFENSE", tutorial.label.text);
 
