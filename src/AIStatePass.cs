@@ -91,6 +91,8 @@ public class AIStatePass : AIState {
 	void Release ()
 	{
 		BasketBall ball = player.ball;
+		// free of a pick-up's hold, which would pull the ball back to the hands
+		ball.Invoke_ClearActionPlayer();
 		ball.transform.parent = null;
 		ball.rigidbody.isKinematic = false;
 		ball.rigidbody.useGravity = true;

@@ -26,6 +26,9 @@ public class AIStateSteal : AIState {
 
 	public const float userStealCoolTime = 1f;
 
+	// when this player's last steal ended; the user's next one waits PlayerInfo.stealUserCoolTime
+	public float stopTime;
+
 
 	public override void InitState ()
 	{
@@ -265,6 +268,7 @@ public class AIStateSteal : AIState {
 
 	public override void StopState ()
 	{
+		stopTime = Time.realtimeSinceStartup;
 		StopAllCoroutines();
 		Clear();
 		targetPlayer = null;

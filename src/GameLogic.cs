@@ -147,5 +147,7 @@ public class GameLogic : MonoBehaviour {
         yield return new WaitForSeconds(2f);
         inGameUI.DontShow_QuaterText(true);
         UI_GameEvent.Instance.enableEvent = true;
+
+        yield return StartCoroutine(Co_DelayJumpBall());
     }
 }

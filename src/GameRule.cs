@@ -206,6 +206,13 @@ public class GameRule : MonoBehaviour
 		if(IsMatchOver())
 			yield break;
 
+		// A shot not yet released is given up with the ball, as at a quarter's end.
+		for(int i = 0; i < inPlay.player.Length; i++)
+		{
+			if(inPlay.player[i].havingBall)
+				inPlay.player[i].aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_ROAMING);
+		}
+
 		inPlay.north.LostBall();
 		inPlay.south.LostBall();
 		inPlay.north.passReceiver = null;
@@ -225,6 +232,11 @@ public class GameRule : MonoBehaviour
 		Transform point = null;
 		if(throwInTeam == StateDictionary.TeamID.NORTH_TEAM)	{ point = inPlay.northThrowIn; }
 		else													{ point = inPlay.southThrowIn; }
+
+		// The throw-in team attacks (its taker's mates roam), the other marks.
+		Team taker = (throwInTeam == StateDictionary.TeamID.NORTH_TEAM) ? inPlay.north : inPlay.south;
+		taker.actionState = StateDictionary.TeamActionState.OFFENSE;
+		taker.enemyTeam.actionState = StateDictionary.TeamActionState.DEFENSE;
 
 		Vector3 pos = point.position;
 		pos.y = throwInHeight;
@@ -284,7 +296,8 @@ public class GameRule : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Players back in place and a jump ball at centre; the game clock runs again.
+	/// Players back in place and the ball at centre for the jump ball, which GameLogic launches once the
+	/// start text is gone; the game clock runs again.
 	/// </summary>
 	public void Quater_Start()
 	{
@@ -297,8 +310,6 @@ public class GameRule : MonoBehaviour
 		}
 
 		inPlay.ball.GameRestart();
-		// Sets PLAY again.
-		inPlay.LaunchJumpBall(Vector3.zero);
 
 		inPlay.enableGameTimer = true;
 	}

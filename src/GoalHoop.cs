@@ -39,8 +39,9 @@ public class GoalHoop : MonoBehaviour
 			{
 				Goal();
 			}
-			else
+			else if(!ball.rigidbody.isKinematic)
 			{
+				// A held ball (a dunk's lift) is not going up through the ring.
 				ballFromBelow = true;
 			}
 			ballFromTop = false;
@@ -104,7 +105,8 @@ public class GoalHoop : MonoBehaviour
 		player.movingControl.Stop();
 
 		float time = 0f;
-		while(time < standAniTime)
+		// PlayerAnimationControl.Detach_Ring ends the hang early.
+		while(time < standAniTime && isPlayingStandAni)
 		{
 			player.transform.position = hangPos;
 			player.transform.forward = -dir;

@@ -142,16 +142,11 @@ public class PlayerAnimationControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Ends a ring hang after a dunk: the player drops back to the floor.
+	/// Ends a ring hang after a dunk: the hoop lets go of the player.
 	/// </summary>
 	public void Detach_Ring ()
 	{
-		Vector3 pos = player.transform.position;
-		if (pos.y != 0)
-		{
-			pos.y = 0;
-			player.transform.position = pos;
-		}
+		player.team.enemyGoal.GetComponent<GoalHoop>().isPlayingStandAni = false;
 	}
 
 	void AnimationEvent (StateDictionary.PlayerAnimationState state)

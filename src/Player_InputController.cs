@@ -72,9 +72,12 @@ public class Player_InputController : MonoBehaviour
 			break;
 
 		case UIEventEnum_Action.UIGameEvent_Bbutton:
-			// offense : pass to B, defense : steal
+			// offense : pass to B, defense : steal, once the cool time since the last one is over
 			if(player.havingBall)	{ Pass_To(player.team.Get_MateB(player)); }
-			else					{ aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_STEAL, true); }
+			else if(Time.realtimeSinceStartup - aiSystem.GetComponent<AIStateSteal>().stopTime >= player.stealUserCoolTime)
+			{
+				aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_STEAL, true);
+			}
 			break;
 
 		case UIEventEnum_Action.UIGameEvent_CbuttonPress:

@@ -48,6 +48,10 @@ public class MatchTests
 		Assert.Equal(new Vector3(0, 0, 4), m.north.guard.transform.position);
 		Assert.Equal(new Vector3(0, 0, -0.6f), m.south.center.transform.position);
 		Assert.Equal(BallState.JUMP_BALL, m.ball.state);
+		Assert.Equal(PlayState.READY, m.playState);
+		Assert.True(TestGame.RunUntil(() => m.playState == PlayState.PLAY, 3));
+		Assert.False(TestGame.Named("sprite_Start2").activeSelf);
+		Assert.True(UI_GameEvent.Instance.enableEvent);
 
 		Assert.True(TestGame.RunUntil(() => ui.root_Result.activeSelf, 70));
 		int red = int.Parse(ui.label_RedScore.text), blue = int.Parse(ui.label_BlueScore.text);
@@ -89,6 +93,19 @@ public class MatchTests
 		Assert.True(TestGame.RunUntil(() => m.root_InGameUI.root_Result.activeSelf, 5));
 		Assert.Equal(new[] { "sprite_Draw" }, ShownResults(m.root_InGameUI));
 		Assert.Contains("[audio] play SoundClipType_EndLost", TestGame.Said());
+	}
+
+	[Fact]
+	public void GameFinish_DuringADunksHang_TheHoopLetsTheDunkerGo()
+	{
+		InPlayManager m = Playing("A");
+		Shoot(m, PlayerPosition.CENTER, 10.8f, 1);
+		Assert.True(TestGame.RunUntil(() => m.northGoal.isPlayingStandAni, 3));
+		m.GameFinish();
+		Assert.False(m.northGoal.isPlayingStandAni);
+		Vector3 hang = m.south.center.transform.position;
+		TestGame.Do("wait 0.3");
+		Assert.NotEqual(hang, m.south.center.transform.position);
 	}
 
 	// ---------------------------------------------------------------- 6. Scoring
@@ -173,6 +190,14 @@ public class MatchTests
 		Assert.True(m.gameViewCamera.isFollow);
 	}
 
+	[Fact]
+	public void Dunk_BegunUnderTheRing_ScoresTwo()
+	{
+		InPlayManager m = Playing("A");
+		Shoot(m, PlayerPosition.CENTER, 11.6f, 1);
+		Assert.True(TestGame.RunUntil(() => m.root_InGameUI.label_RedScore.text == "2", 4));
+	}
+
 	// ---------------------------------------------------------------- 9. Rules
 
 	[Fact]
@@ -190,6 +215,19 @@ public class MatchTests
 		Assert.True(TestGame.RunUntil(() => ui.alaram_OverOffenseTime.activeSelf, 12));
 		Assert.False(ui.alaram_HalfCourtViolation.activeSelf);
 		AssertThrowIn(m, BallState.THROW_IN_NORTH, m.northThrowIn);
+	}
+
+	[Fact]
+	public void ShotClock_AShotBegunAtTheBuzzer_IsCutOffAndTheBallThrownIn()
+	{
+		InPlayManager m = Playing("A");
+		Hold(m, m.south.guard, new Vector3(0, 0, 8));
+		TestGame.Do("wait 11.7");
+		TestGame.Do("key D down");
+		Assert.True(TestGame.RunUntil(() => m.root_InGameUI.alaram_OverOffenseTime.activeSelf, 1));
+		TestGame.Do("wait 1");
+		AssertThrowIn(m, BallState.THROW_IN_NORTH, m.northThrowIn);
+		Assert.Equal(0, m.northGoal.score);
 	}
 
 	[Fact]
@@ -239,6 +277,7 @@ public class MatchTests
 		Assert.Equal(steal, com.stealSuccessProbability, 3);
 		Assert.Equal(speed, com.movingControl.forwardSpeed, 3);
 		Assert.Equal(shoot, com.shootProbability, 3);
+		Assert.Equal(userShootError, com.shootUserProbability, 3);
 		Assert.Equal(50f, user.stealSuccessProbability);
 		Assert.Equal(3f, user.movingControl.forwardSpeed);
 		Assert.Equal(70f, user.shootProbability);
@@ -277,7 +316,6 @@ public class MatchTests
 	}
 
 	/// <summary>The user's (south) player of that position shoots with D from (0, 0, z); seed picks the special shot's roll.</summary>
-		Assert.Equal(userShootError, com.shootUserProbability, 3);
 	static void Shoot(InPlayManager m, PlayerPosition position, float z, int seed)
 	{
 		PlayerInfo p = System.Array.Find(m.south.player, x => x.playerPosition == position);

@@ -117,6 +117,17 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void Offense_PassRightAfterAPickUp_ReachesTheMate()
+	{
+		Play();
+		PlayerInfo guard = P("South Guard");
+		Give("South Center", 0, -10);
+		TestGame.Do("click UI_JoyStick.ButtonDelegate_Abutton");
+		Assert.True(TestGame.RunUntil(() => guard.havingBall, 2));
+		Assert.True(Plays(guard, Anim.Receive));
+	}
+
+	[Fact]
 	public void Offense_PassStateRefusesOtherButtons()
 	{
 		Play();
@@ -206,6 +217,25 @@ public class PlayTests
 		Assert.Equal(Ball.BELONG_TO_SOUTH, inPlay.ball.state);
 		Assert.True(In<AIStateDribbleDamaged>(owner));
 		Assert.Contains("[audio] play SoundClipType_Cheer3", TestGame.Said());
+	}
+
+	[Fact]
+	public void Defense_BAgainWaitsForTheStealCoolTime()
+	{
+		Play();
+		PlayerInfo user = P("South Center");
+		inPlay.ballOwner.stealUserSuccessProbability = 0;
+		Press("S");
+		TestGame.Do("wait 0.05");
+		Assert.True(TestGame.RunUntil(() => !In<AIStateSteal>(user), 1.5f));
+		TestGame.Do("wait 0.5");
+		Press("S");
+		TestGame.Do("wait 0.05");
+		Assert.False(In<AIStateSteal>(user));
+		TestGame.Do("wait 0.5");
+		Press("S");
+		TestGame.Do("wait 0.05");
+		Assert.True(In<AIStateSteal>(user));
 	}
 
 	[Fact]
@@ -320,6 +350,23 @@ public class PlayTests
 		Assert.True(receiver.amIreceiver && In<AIStatePass>(passer));
 		Assert.True(TestGame.RunUntil(() => receiver.havingBall, 2));
 		Assert.True(Plays(receiver, Anim.Receive));
+	}
+
+	[Fact]
+	public void ThrowIn_TheTakersMatesRoam_TheOtherTeamMarks()
+	{
+		Play();
+		Give("South Guard", 0, -3);
+		inPlay.gameRule.ThrowIn(StateDictionary.TeamID.NORTH_TEAM);
+		TestGame.Do("wait 0.6");
+		Assert.Equal(Ball.THROW_IN_NORTH, inPlay.ball.state);
+		for (int frame = 0; frame < 5; frame++)
+		{
+			foreach (PlayerInfo p in inPlay.north.player)
+				Assert.True(p == inPlay.north.closestToTheBall ? In<AIStateChaseTheBall>(p) : In<AIStateRoaming>(p), p.name);
+			Assert.True(In<AIStateManMarking>(P("South Guard")) && In<AIStateManMarking>(P("South Forward")));
+			TestGame.Do("wait 0.02");
+		}
 	}
 
 	[Fact]
