@@ -116,6 +116,5 @@ public class GoalHoop : MonoBehaviour
 		}
 
 		player.animationControl.Detach_Ring();
-		isPlayingStandAni = false;
 	}
 }
