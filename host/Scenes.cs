@@ -335,7 +335,7 @@ public static class Scenes
         return sphere.gameObject.AddComponent<BallChecker>();
     }
 
-    /// <summary>The AISystem prefab: every state on one object, AIStateTemplate first.</summary>
+    /// <summary>The AISystem prefab: every state on one object, AIStateTemplate first; players start roaming, as from quarter 2 on.</summary>
     static AISystem BuildAISystemPrefab()
     {
         GameObject go = new GameObject("AISystem");
@@ -365,7 +365,7 @@ public static class Scenes
         steal.children = new AIState[0];
         result.children = new AIState[0];
 
-        ai.initialState = template;
+        ai.initialState = roaming;
         return ai;
     }
 

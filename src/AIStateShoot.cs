@@ -277,6 +277,8 @@ public class AIStateShoot : AIState
         baseShootTime = Time.realtimeSinceStartup;
 
         BasketBall shootBall = player.ball;
+        // free of a pick-up's hold, which would pull the ball back to the hands
+        shootBall.Invoke_ClearActionPlayer();
         shootBall.rigidbody.isKinematic = false;
         shootBall.transform.parent = null;
         shootBall.state = BallState.SHOOTING_BALL;

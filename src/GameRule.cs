@@ -105,8 +105,9 @@ public class GameRule : MonoBehaviour
 			inPlay.root_InGameUI.GameInfo_OffenseTime(-1, offenseTeam.enemyTeam.team);
 		}
 
-		// A shot already in the air decides itself: a rim hit or a basket clears the clock.
-		if(offenseSecond > 0f || inPlay.ball.state == StateDictionary.BallState.SHOOTING_BALL)
+		// A shot already in the air, or a special shot under way, decides itself: a rim hit or a
+		// basket clears the clock.
+		if(offenseSecond > 0f || inPlay.ball.state == StateDictionary.BallState.SHOOTING_BALL || inPlay.isPlayingSpecialShootAni)
 			return false;
 
 		Team violator = offenseTeam;

@@ -71,6 +71,9 @@ public class GoalHoop : MonoBehaviour
 		inPlay.Update_Score(team, score);
 		ball.Proccess_ShootSuccess();
 
+		// Dead until the throw-in places it: nobody chases, takes or catches it.
+		ball.state = StateDictionary.BallState.NONE;
+
 		// The team defending this hoop throws in.
 		inPlay.gameRule.ThrowIn(team);
 	}

@@ -175,12 +175,12 @@ public class PlayerAnimationControl : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The top of a jump: a free ball within reach and not above jump height is claimed.
+	/// The top of a jump: a live ball within reach and not above jump height is claimed.
 	/// </summary>
 	void TryCatch ()
 	{
 		BasketBall ball = player.ball;
-		if (player.inPlay.ballOwner != null)
+		if (player.inPlay.ballOwner != null || ball.state == StateDictionary.BallState.NONE)
 			return;
 		if (ball.actionPlayer != null && ball.actionPlayer != player)
 			return;

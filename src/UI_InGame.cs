@@ -124,8 +124,9 @@ public class UI_InGame : MonoBehaviour {
 		}
 
 		// The scale in effect before pausing is kept so resume can restore it rather than assume
-		// 1.
-		prevTimeScale = Time.timeScale;
+		// 1; a pause while paused keeps the first one's.
+		if(!root_Pause.activeSelf)
+			prevTimeScale = Time.timeScale;
 		Time.timeScale = 0;
 		root_Pause.SetActive(true);
 		InPlayManager.Instnace.isShowingPausePopUp = true;
@@ -133,7 +134,7 @@ public class UI_InGame : MonoBehaviour {
 
 	public void ButtonDelegate_PauseResume()
 	{
-		// Resume without a prior pause restores 0, leaving the game frozen; pause must run first.
+		// Restores the speed kept when the pause began.
 		Time.timeScale = prevTimeScale;
 		prevTimeScale = 0;
 		root_Pause.SetActive(false);

@@ -231,6 +231,18 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ShotClock_ADunkBegunBeforeTheBuzzer_DecidesItself()
+	{
+		InPlayManager m = Playing("A");
+		UI_InGame ui = m.root_InGameUI;
+		Hold(m, m.south.center, new Vector3(0, 0, 10.8f));
+		TestGame.Do("wait 11.4");
+		Shoot(m, PlayerPosition.CENTER, 10.8f, 1);
+		Assert.True(TestGame.RunUntil(() => ui.alaram_OverOffenseTime.activeSelf || ui.label_RedScore.text == "2", 5));
+		Assert.Equal("2", ui.label_RedScore.text);
+	}
+
+	[Fact]
 	public void HalfCourt_BringingTheBallBackFromTheFrontHalf_GivesItAway()
 	{
 		InPlayManager m = Playing("A");
@@ -252,8 +264,10 @@ public class MatchTests
 		Assert.Equal(2, m.northGoal.score);
 		AssertThrowIn(m, BallState.THROW_IN_NORTH, m.northThrowIn);
 
-		// The taker stands out of bounds behind the point.
+		// The taker stands out of bounds behind the point; his mates rank below him, so he keeps the ball.
 		PlayerInfo taker = m.north.guard;
+		m.north.forward.shouldPass = m.north.center.shouldPass = true;
+		TestGame.Do("wait 0.1");
 		taker.movingControl.SetPosition(new Vector3(0, 0, 15.3f));
 		Assert.True(TestGame.RunUntil(() => m.ball.state == BallState.OUT_OF_PLAY, 1));
 		Assert.Same(taker, m.ballOwner);
@@ -261,6 +275,19 @@ public class MatchTests
 		Assert.Equal(BallState.BELONG_TO_NORTH, m.ball.state);
 		Assert.True(m.zoneSystem.IsOnField(taker.transform.position));
 		Assert.True(taker.transform.position.z > 13.5f);
+	}
+
+	[Fact]
+	public void ThrowIn_HeldBackAfterASpecialBasket_NobodyTouchesTheBallMeanwhile()
+	{
+		InPlayManager m = Playing("A");
+		PlayerInfo center = m.north.center;
+		Shoot(m, PlayerPosition.GUARD, 11f, 1);
+		Assert.True(TestGame.RunUntil(() => m.northGoal.score == 2, 3));
+		center.movingControl.SetPosition(new Vector3(0.5f, 0, 13.3f));
+		center.aiSystem.ChangeAIState_ToWanted(StateDictionary.AIState.AISTATE_ROAMING);
+		Assert.True(TestGame.RunUntil(() => center.aiSystem.currentState is AIStateChaseTheBall || m.ball.state == BallState.THROW_IN_NORTH, 4));
+		AssertThrowIn(m, BallState.THROW_IN_NORTH, m.northThrowIn);
 	}
 
 	// ---------------------------------------------------------------- 12. Difficulty

@@ -169,6 +169,17 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void Offense_ShotRightAfterAPickUp_LeavesTheHands()
+	{
+		Play();
+		PlayerInfo center = Give("South Center", 0, 7);
+		TestGame.Do("key D down");
+		Assert.True(TestGame.RunUntil(() => inPlay.ball.state == Ball.SHOOTING_BALL, 0.65f));
+		TestGame.Do("wait 0.1");
+		Assert.True((inPlay.ball.transform.position - center.rightHand.transform.position).magnitude > 0.5f);
+	}
+
+	[Fact]
 	public void Offense_CQuickRelease_Fakes()
 	{
 		Play();
@@ -249,6 +260,16 @@ public class PlayTests
 		TestGame.Do("wait 1.1");
 		Assert.True(In<AIStateManMarking>(user));
 		Assert.False(user.animationControl.isJumping);
+	}
+
+	[Fact]
+	public void JumpBall_FirstQuarter_CJumps()
+	{
+		inPlay = TestGame.StartMatch("A");
+		Assert.True(TestGame.RunUntil(() => inPlay.ball.state == Ball.JUMP_BALL, 4));
+		Press("D");
+		TestGame.Do("wait 0.05");
+		Assert.True(In<AIStateTryAirGrab>(P("South Center")));
 	}
 
 	[Fact]

@@ -301,6 +301,17 @@ public class ScreenTests
 	}
 
 	[Fact]
+	public void Pause_PressedAgainWhilePaused_ResumeStillPlaysOn()
+	{
+		TestGame.StartMatch("A");
+		TestGame.Do("wait 3");
+		TestGame.Do("click UI_InGame.ButtonDelegate_Pause");
+		TestGame.Do("click UI_InGame.ButtonDelegate_Pause");
+		TestGame.Do("click UI_InGame.ButtonDelegate_PauseResume");
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
 	public void Pause_RestartReloadsStraightIntoAMatchOnTheSameSide_KeepingTheQuarterCount()
 	{
 		TestGame.Lobby();

@@ -179,6 +179,8 @@ namespace UnityEngine
 
         /// <summary>Below this speed into a surface the ball stops instead of bouncing.</summary>
         const float RestSpeed = 0.5f;
+        /// <summary>The farthest a body moves in one part of a step (less than the ball's radius).</summary>
+        const float MaxMove = 0.1f;
         /// <summary>A contact lasts while the shapes are within this gap.</summary>
         const float ContactMargin = 0.01f;
 
@@ -193,8 +195,18 @@ namespace UnityEngine
             gravity = new Vector3(0f, -9.81f, 0f);
         }
 
-        /// <summary>One fixed step of dt seconds; the engine calls it after FixedUpdate.</summary>
+        /// <summary>One fixed step of dt seconds; the engine calls it after FixedUpdate. It is run in parts in
+        /// which no body moves more than MaxMove, so a fast ball can't pass into or through a wall in one go.</summary>
         internal static void Simulate(float dt)
+        {
+            float fastest = 0f;
+            foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
+                if (rb != null && !rb.isKinematic) fastest = Mathf.Max(fastest, rb.velocity.magnitude);
+            int parts = Mathf.Max(1, Mathf.CeilToInt(fastest * dt / MaxMove));
+            for (int i = 0; i < parts; i++) Step(dt / parts);
+        }
+
+        static void Step(float dt)
         {
             foreach (Rigidbody rb in Object.FindObjectsOfType<Rigidbody>())
             {
