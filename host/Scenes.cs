@@ -155,8 +155,8 @@ public static class Scenes
         Box("Floor", "Floor", court.transform, new Vector3(0, -0.5f, 0), new Vector3(40, 1, 50));
         Box("Wall_West", "Wall", court.transform, new Vector3(-9, 5, 0), new Vector3(1, 10, 34));
         Box("Wall_East", "Wall", court.transform, new Vector3(9, 5, 0), new Vector3(1, 10, 34));
-        Box("Wall_North", "Wall", court.transform, new Vector3(0, 5, 16), new Vector3(20, 10, 1));
-        Box("Wall_South", "Wall", court.transform, new Vector3(0, 5, -16), new Vector3(20, 10, 1));
+        Box("Wall_North", "Wall", court.transform, new Vector3(0, 5, 15.5f), new Vector3(20, 10, 1));
+        Box("Wall_South", "Wall", court.transform, new Vector3(0, 5, -15.5f), new Vector3(20, 10, 1));
         GameObject rootLight = Obj("root_Light");
         Obj("Light", rootLight.transform);
         GameObject deActiveNorth = Obj("deActive_North", court.transform);

@@ -58,9 +58,9 @@ public class AIStateShoot : AIState
 
         if (action == UIEventEnum_Action.UIGameEvent_CbuttonRelese)
         {
-            // A release within 0.05 s of the press, while the Shoot clip is playing, turns the
-            // shot into a fake instead of timing it.
-            if (Time.realtimeSinceStartup - buttonDownTime <= 0.05f && player.animationControl.IsCurState(PlayerAnimationState.Shoot))
+            // A release within 0.05 s of the press, while the Shoot clip is playing and before
+            // the ball leaves the hand, turns the shot into a fake instead of timing it.
+            if (!releseShoot && Time.realtimeSinceStartup - buttonDownTime <= 0.05f && player.animationControl.IsCurState(PlayerAnimationState.Shoot))
             {
                 GotoShootFake();
                 return false;

@@ -180,6 +180,23 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void Offense_CQuickTapAfterTheRelease_BallFliesOn()
+	{
+		Play();
+		PlayerInfo center = Give("South Center", 0, 7);
+		TestGame.Do("key D down");
+		Assert.True(TestGame.RunUntil(() => inPlay.ball.state == Ball.SHOOTING_BALL, 0.65f));
+		TestGame.Do("key D up");
+		TestGame.Do("wait 0.1");
+		TestGame.Do("key D down");
+		TestGame.Do("wait 0.03");
+		TestGame.Do("key D up");
+		TestGame.Do("wait 0.1");
+		Assert.Null(inPlay.ball.transform.parent);
+		Assert.True((inPlay.ball.transform.position - center.rightHand.transform.position).magnitude > 1);
+	}
+
+	[Fact]
 	public void Offense_CQuickRelease_Fakes()
 	{
 		Play();
