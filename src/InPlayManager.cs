@@ -142,6 +142,13 @@ public class InPlayManager : MonoBehaviour
 		// is assigned before it is read.
 		GameStart_SetPlayerPosition();
 	}
+
+	void OnDestroy()
+	{
+		// A scene left before its first frame never ran Start, so it holds no ad.
+		if(interstitial != null)
+			interstitial.Destroy();
+	}
 	
 	public void GameStart()
 	{
@@ -163,6 +170,7 @@ public class InPlayManager : MonoBehaviour
 	}
 	public void Load_inter_ad(){//광고로드안됬을때 재로딩
 		if(!interstitial.IsLoaded()){ 
+			interstitial.Destroy();
 			AdRequest request = new AdRequest.Builder().Build();
 		interstitial = new GoogleMobileAds.Api.InterstitialAd("ca-app-pub-0000000000000000/0000000000");
 		interstitial.LoadAd(request);

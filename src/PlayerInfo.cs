@@ -156,6 +156,7 @@ public class PlayerInfo : MonoBehaviour
 			// instead.
 			if(inPlay.playState == StateDictionary.PlayState.LOADING)
 			{
+				previousTime = Time.time;
 				yield return null;
 				continue;
 			}
@@ -576,10 +577,11 @@ public class PlayerInfo : MonoBehaviour
 	
 	/// <summary>
 	/// Shuts the player down fully; the movement coroutine ends on its next check because enabled
-	/// is false.
+	/// is false, and this one's update loop is stopped here.
 	/// </summary>
 	public void AllOff()
 	{
+		StopAllCoroutines();
 		movingControl.AllClear();
 		movingControl.enabled = false;
 		movingControl.navMeshAgent.enabled = false;

@@ -176,7 +176,8 @@ public class PlayerMovingControl : MonoBehaviour
 			
 			// Speed comes from position change over measured time, so Warp moves count toward it
 			// too.
-			player.velocity = (deltaPosition / deltaTime);
+			// The first pass runs in Start's frame, when no time has passed yet.
+			player.velocity = deltaTime > 0f ? (deltaPosition / deltaTime) : Vector3.zero;
 			player.speed = player.velocity.magnitude;
             // Sign of angle shows sideways motion: positive to the player's right, negative to the
             // left.

@@ -67,8 +67,9 @@ public class UI_JoyStick : MonoBehaviour {
 
 	public void Pad_OnPress()
 	{
-		// Stops the return-to-center coroutine so it cannot fight the drag.
-		StopAllCoroutines();
+		// Stops the return-to-center coroutine so it cannot fight the drag; the dice fade-in runs on.
+		StopCoroutine("Co_ReturnCenter");
+		StopCoroutine("Co_CheckMove");
 
 		StartCoroutine("Co_CheckMove");
 
@@ -81,7 +82,8 @@ public class UI_JoyStick : MonoBehaviour {
 		if(UI_GameEvent.Instance != null)
 			UI_GameEvent.Instance.DistributeDelegate_Move(Vector3.zero, false);
 
-		StopAllCoroutines();
+		StopCoroutine("Co_CheckMove");
+		StopCoroutine("Co_ReturnCenter");
 
 		StartCoroutine("Co_ReturnCenter");
 

@@ -45,5 +45,12 @@ namespace GoogleMobileAds.Api
             UnityEngine.Debug.Log("[ad] interstitial shown");
             mLoaded = false;
         }
+
+        /// <summary>Releases the ad; the plug-in asks for it before the reference is dropped.</summary>
+        public void Destroy()
+        {
+            mLoaded = false;
+            UnityEngine.Debug.Log("[ad] interstitial destroyed");
+        }
     }
 }
