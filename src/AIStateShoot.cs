@@ -302,8 +302,8 @@ public class AIStateShoot : AIState
         {
             // The AI makes its shot when a roll in 0–100 falls within shootProbability; a miss
             // uses a factor of 0.
-            float isBelowShoot = Random.Range(0, 100f);
-            if (isBelowShoot <= player.shootProbability)
+            float roll = Random.Range(0, 100f);
+            if (roll <= player.shootProbability)
             {
                 shootVelFragment = 1.0f;
             }
@@ -376,10 +376,9 @@ public class AIStateShoot : AIState
         releseTime = 1.0f;
 
         // Flight time grows with distance: 4 units or less gives 1 s, 8 or more gives 2 s.
-        float erval = Mathf.Clamp(player.distanceFromEnemyGoal / 4, 1, 2f);
-        Vector3 temp = Vector3.zero;
+        float flightTime = Mathf.Clamp(player.distanceFromEnemyGoal / 4, 1, 2f);
 
-        Vector3 ballVel = ((player.team.enemyGoal.transform.position - (ball.transform.position + temp)) / erval) - (Physics.gravity * erval * 0.5f);
+        Vector3 ballVel = ((player.team.enemyGoal.transform.position - ball.transform.position) / flightTime) - (Physics.gravity * flightTime * 0.5f);
 
         return ballVel;
     }

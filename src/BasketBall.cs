@@ -161,7 +161,7 @@ public class BasketBall : MonoBehaviour {
         {
             if(!landingDebugObj)
             {
-                landingDebugObj = (GameObject)GameObject.CreatePrimitive(PrimitiveType.Cube);
+                landingDebugObj = GameObject.CreatePrimitive(PrimitiveType.Cube);
                 landingDebugObj.transform.localScale = transform.lossyScale;
                 GameObject.Destroy(landingDebugObj.collider);
             }
@@ -361,9 +361,9 @@ public class BasketBall : MonoBehaviour {
         // The y values are cleared so the range is measured on the floor plane only. Up to 6.75
         // scores 2, anything farther scores 3.
         shootPos.y = goalPos.y = 0;
-        float tempRadius = Vector3.Distance(shootPos, goalPos);
+        float distance = Vector3.Distance(shootPos, goalPos);
 
-        if (tempRadius <= 6.75f) {
+        if (distance <= 6.75f) {
             goalScore = 2;
         } else {
             goalScore = 3;

@@ -466,8 +466,7 @@ public class PlayerInfo : MonoBehaviour
 				if(!inPlay.zoneSystem.IsOnField(candidate) || inPlay.zoneSystem.IsRightUnderTheGoal(candidate))
 					continue;
 
-				float weight = 0f;
-				weight = zoneSystem.GetOpenZoneWeight(candidate, this);
+				float weight = zoneSystem.GetOpenZoneWeight(candidate, this);
 
 				if(weight < minWeight)
 				{
@@ -532,8 +531,7 @@ public class PlayerInfo : MonoBehaviour
 			if(!inPlay.zoneSystem.IsOnField(candidate) || inPlay.zoneSystem.IsRightUnderTheGoal(candidate))
 				continue;
 
-			float weight = 0f;
-			weight = zoneSystem.GetZoneWeight(candidate, teamID);
+			float weight = zoneSystem.GetZoneWeight(candidate, teamID);
 
 			if(weight < minWeight)
 			{

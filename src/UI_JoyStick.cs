@@ -103,13 +103,10 @@ public class UI_JoyStick : MonoBehaviour {
 			{
 				Vector3 touchPos = new Vector3(pressedTouch.pos.x, pressedTouch.pos.y, 0.0f);
 
-				float fwidth = Screen.width;
-  				float fhegith = Screen.height;
-
 				// Converts the pad center to pixels so it can be compared with the touch position.
 				Vector3 center = uiCam.WorldToViewportPoint(centerPos.position);
-				center.x *= fwidth;
-				center.y *= fhegith;
+				center.x *= Screen.width;
+				center.y *= Screen.height;
 				center.z = 0.0f;
 
 				Vector3 dir = touchPos - center;

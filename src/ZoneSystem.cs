@@ -86,8 +86,8 @@ public class ZoneSystem : MonoBehaviour {
 			weightGrid = new GameObject[gridWidth * gridHeight];
 			// Grid is centred on the origin one unit apart; the default 20 by 20 gives x and z
 			// from -10 to 9.
-			float x = -((float)gridWidth / 2f);
-			float z = -((float)gridHeight / 2f);
+			float x = -(gridWidth / 2f);
+			float z = -(gridHeight / 2f);
 			index = 0;
 			for (int row = 0; row < gridHeight; row++)
 			{
@@ -242,8 +242,7 @@ public class ZoneSystem : MonoBehaviour {
 	{
 		// Gaussian bump of height 2*sightFactor; with power -2 the sign cancels on squaring, e.g.
 		// distance 1 gives 2*e^-2.25, about 0.21.
-		float temp =  sightFactor * constantFactor * Mathf.Exp( -Mathf.Pow( distance*3/power, 2 ) );
-		return temp;
+		return sightFactor * constantFactor * Mathf.Exp( -Mathf.Pow( distance*3/power, 2 ) );
 	}
 	
 	public float GetOpenZoneWeight(Vector3 position, PlayerInfo player)
