@@ -5,7 +5,7 @@ using static StateDictionary;
 
 public class MatchTests
 {
-	// ---------------------------------------------------------------- 5. Match flow
+	// ---------------------------------------------------------------- Match flow
 
 	[Fact]
 	public void MatchStart_ShowsTheQuarterTextThenTipsOffAndRunsTheClock()
@@ -108,7 +108,7 @@ public class MatchTests
 		Assert.NotEqual(hang, m.south.center.transform.position);
 	}
 
-	// ---------------------------------------------------------------- 6. Scoring
+	// ---------------------------------------------------------------- Scoring
 
 	[Fact]
 	public void Shot_FromInsideTheArc_GoesInForTwo()
@@ -198,7 +198,7 @@ public class MatchTests
 		Assert.True(TestGame.RunUntil(() => m.root_InGameUI.label_RedScore.text == "2", 4));
 	}
 
-	// ---------------------------------------------------------------- 9. Rules
+	// ---------------------------------------------------------------- Rules
 
 	[Fact]
 	public void ShotClock_CountsDownFromTwelve_ThenTheOtherTeamThrowsIn()
@@ -290,7 +290,7 @@ public class MatchTests
 		AssertThrowIn(m, BallState.THROW_IN_NORTH, m.northThrowIn);
 	}
 
-	// ---------------------------------------------------------------- 12. Difficulty
+	// ---------------------------------------------------------------- Difficulty
 
 	[Theory]
 	[InlineData("A", 0, 24f, 2.55f, 56f, 0.8f)]

@@ -27,7 +27,7 @@ public class MiscTests
 		return inPlay;
 	}
 
-	// ---------------------------------------------------------------- 13. Debug views
+	// ---------------------------------------------------------------- Debug views
 
 	[Fact]
 	public void DebugViews_ShowTheirMarkersWithTheirFlagsOn()
@@ -119,7 +119,7 @@ public class MiscTests
 		Assert.Equal(zone.weightGrid.Max(m => m.transform.position.y), zone.highestValue);
 	}
 
-	// ---------------------------------------------------------------- 14. Inventory
+	// ---------------------------------------------------------------- Inventory
 
 	static InvEquipment Inventory()
 	{
@@ -193,7 +193,7 @@ public class MiscTests
 		Assert.Equal(sword.name, SlotLabel().text);
 	}
 
-	// ---------------------------------------------------------------- 15. Small behaviours
+	// ---------------------------------------------------------------- Small behaviours
 
 	[Fact]
 	public void FPSCounter_ShowsZeroThenTheFrameRate()
@@ -291,7 +291,7 @@ public class MiscTests
 		Assert.False(checker.isOn);
 	}
 
-	// ---------------------------------------------------------------- 16. GlobalDictionary
+	// ---------------------------------------------------------------- GlobalDictionary
 
 	[Fact]
 	public void GlobalDictionary_IndexAndCharacterTypeMapToEachOther()

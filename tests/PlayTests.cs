@@ -3,7 +3,7 @@ using Xunit;
 using Anim = StateDictionary.PlayerAnimationState;
 using Ball = StateDictionary.BallState;
 
-// Jobs 7 (playing as the user, side A: south) and 8 (computer play).
+// Playing as the user (side A: south) and computer play.
 public class PlayTests
 {
 	static InPlayManager inPlay;

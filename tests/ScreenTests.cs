@@ -61,7 +61,7 @@ public class ScreenTests
 		Assert.Equal(2, Count("[audio] play inGameBGM"));
 	}
 
-	// ---------------------------------------------------------------- 2. Lobby
+	// ---------------------------------------------------------------- Lobby
 
 	[Fact]
 	public void Lobby_PlaysItsMusicAndPlayOpensTeamSelect()
@@ -120,7 +120,7 @@ public class ScreenTests
 		Assert.True(Engine.QuitRequested);
 	}
 
-	// ---------------------------------------------------------------- 3. Team select
+	// ---------------------------------------------------------------- Team select
 
 	[Fact]
 	public void TeamSelect_SideAThenPlayStartsTheMatchAsSouth()
@@ -207,7 +207,7 @@ public class ScreenTests
 		Assert.Equal("Easy", select.label_Difficulty.text);
 	}
 
-	// ---------------------------------------------------------------- 4. Tutorial
+	// ---------------------------------------------------------------- Tutorial
 
 	[Fact]
 	public void Tutorial_OpensWithPlayersPlaced_ChangeFlipsThePage_QuitReturnsToTheLobby()
@@ -265,7 +265,7 @@ public class ScreenTests
 		Assert.Equal("DEFENSE", tutorial.label.text);
 	}
 
-	// ---------------------------------------------------------------- 10. Pause, exit popup, host app
+	// ---------------------------------------------------------------- Pause, exit popup, host app
 
 	[Fact]
 	public void Pause_FreezesTheGameAndItsClock_ResumeRestoresIt()
@@ -400,7 +400,7 @@ public class ScreenTests
 		AssertVolume(1f);
 	}
 
-	// ---------------------------------------------------------------- 11. Result screen
+	// ---------------------------------------------------------------- Result screen
 
 	[Fact]
 	public void Result_RestartGoesStraightIntoANewMatchOnTheSameSide()
